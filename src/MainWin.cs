@@ -384,8 +384,7 @@ namespace WindowsFormsApplication1
         {
             int k1, k2;
 
-            // Never reset, so the shown time is the total over all clicks, drawing included.
-            timer.Start();
+            timer.Restart();
 
             for (k1 = 0; k1 < order; k1++)
             {

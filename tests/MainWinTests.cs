@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using Xunit;
@@ -50,6 +51,12 @@ namespace WindowsFormsApplication1.Tests
                 CountColours(graph, out red, out blue);
                 Assert.True(red > 0, "no sample points");
                 Assert.True(blue > 0, "no curve");
+
+                // A second press shows its own time, not the total of both.
+                var outer = Stopwatch.StartNew();
+                ((Button)Find(win, "button1")).PerformClick();
+                outer.Stop();
+                Assert.InRange(int.Parse(Find(win, "tbTime").Text.Split(' ')[0]), 0, outer.ElapsedMilliseconds);
             }
         }
 
