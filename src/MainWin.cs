@@ -320,13 +320,13 @@ namespace WindowsFormsApplication1
             p1 = new Point();
             p2 = new Point();
 
-            Graphics g = pGraph.CreateGraphics();
+            using Graphics g = pGraph.CreateGraphics();
             if (doClear) g.Clear(Color.White);
 
             
-            Pen p = new Pen(Color.Blue, 2);
-            Pen p2c = new Pen(Color.Red, 2);
-            Pen p4c = new Pen(Color.Black, 2);
+            using Pen p = new Pen(Color.Blue, 2);
+            using Pen p2c = new Pen(Color.Red, 2);
+            using Pen p4c = new Pen(Color.Black, 2);
 
             if (drawZeroLine)
             {
@@ -370,7 +370,6 @@ namespace WindowsFormsApplication1
                     g.DrawEllipse(p2c, (int)(p1.X - 1), (int)(p1.Y - 1), 2, 2);
                 }
             }
-            g.Dispose();
         }
 
         private void pGraph_Paint(object sender, PaintEventArgs e)
