@@ -29,7 +29,7 @@ namespace WindowsFormsApplication1
         private void InitializeComponent()
         {
             this.pGraph = new System.Windows.Forms.Panel();
-            this.button1 = new System.Windows.Forms.Button();
+            this.btCalc = new System.Windows.Forms.Button();
             this.tbTime = new System.Windows.Forms.TextBox();
             this.SuspendLayout();
             // 
@@ -43,15 +43,15 @@ namespace WindowsFormsApplication1
             this.pGraph.TabIndex = 1;
             this.pGraph.Paint += new System.Windows.Forms.PaintEventHandler(this.pGraph_Paint);
             // 
-            // button1
+            // btCalc
             // 
-            this.button1.Location = new System.Drawing.Point(937, 485);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(75, 23);
-            this.button1.TabIndex = 35;
-            this.button1.Text = "Calc";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.btCalc.Location = new System.Drawing.Point(937, 485);
+            this.btCalc.Name = "btCalc";
+            this.btCalc.Size = new System.Drawing.Size(75, 23);
+            this.btCalc.TabIndex = 35;
+            this.btCalc.Text = "Calc";
+            this.btCalc.UseVisualStyleBackColor = true;
+            this.btCalc.Click += new System.EventHandler(this.btCalc_Click);
             // 
             // tbTime
             // 
@@ -69,7 +69,7 @@ namespace WindowsFormsApplication1
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1037, 530);
             this.Controls.Add(this.tbTime);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.btCalc);
             this.Controls.Add(this.pGraph);
             this.Name = "MainWin";
             this.Text = "Polynomial";
@@ -80,7 +80,7 @@ namespace WindowsFormsApplication1
 
         #endregion
         private System.Windows.Forms.Panel pGraph;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button btCalc;
         private System.Windows.Forms.TextBox tbTime;
     }
 }

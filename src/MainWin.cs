@@ -379,7 +379,7 @@ namespace WindowsFormsApplication1
             DrawGraph(datapoints, x_k[0], x_k[29], false);
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btCalc_Click(object sender, EventArgs e)
         {
             int k1, k2;
 

@@ -45,7 +45,7 @@ namespace WindowsFormsApplication1.Tests
                 Assert.Equal(0, red);
                 Assert.Equal(0, blue);
 
-                ((Button)Find(win, "button1")).PerformClick();
+                ((Button)Find(win, "btCalc")).PerformClick();
 
                 Assert.Matches(@"^\d+ ms$", Find(win, "tbTime").Text);
                 CountColours(graph, out red, out blue);
@@ -54,7 +54,7 @@ namespace WindowsFormsApplication1.Tests
 
                 // A second press shows its own time, not the total of both.
                 var outer = Stopwatch.StartNew();
-                ((Button)Find(win, "button1")).PerformClick();
+                ((Button)Find(win, "btCalc")).PerformClick();
                 outer.Stop();
                 Assert.InRange(int.Parse(Find(win, "tbTime").Text.Split(' ')[0]), 0, outer.ElapsedMilliseconds);
             }
@@ -67,7 +67,7 @@ namespace WindowsFormsApplication1.Tests
             {
                 win.Show();
                 Control graph = Find(win, "pGraph");
-                ((Button)Find(win, "button1")).PerformClick();
+                ((Button)Find(win, "btCalc")).PerformClick();
                 Application.DoEvents();
                 using (Graphics g = graph.CreateGraphics())
                     g.Clear(Color.White);
