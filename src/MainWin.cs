@@ -324,9 +324,9 @@ namespace WindowsFormsApplication1
             if (doClear) g.Clear(Color.White);
 
             
-            using Pen p = new Pen(Color.Blue, 2);
-            using Pen p2c = new Pen(Color.Red, 2);
-            using Pen p4c = new Pen(Color.Black, 2);
+            using Pen curvePen = new Pen(Color.Blue, 2);
+            using Pen samplePen = new Pen(Color.Red, 2);
+            using Pen zeroLinePen = new Pen(Color.Black, 2);
 
             if (drawZeroLine)
             {
@@ -334,10 +334,10 @@ namespace WindowsFormsApplication1
                 p1.Y = (int)this.pGraph.Height / 2;
                 p2.X = this.pGraph.Width;
                 p2.Y = (int)this.pGraph.Height / 2;
-                g.DrawLine(p4c, p1, p2);
+                g.DrawLine(zeroLinePen, p1, p2);
             }
 
-            p.Width = 1;
+            curvePen.Width = 1;
 
             if (maxT > 0)
             {
@@ -359,7 +359,7 @@ namespace WindowsFormsApplication1
                             p1.Y = (int)(this.pGraph.Height - Convert.ToInt32(Math.Round((double)yp[k] * scaleY)));
                             p2.Y = (int)(this.pGraph.Height - Convert.ToInt32(Math.Round((double)yp[k + 1] * scaleY)));
                         }
-                        if (p2.X >= p1.X) g.DrawLine(p, p1, p2);
+                        if (p2.X >= p1.X) g.DrawLine(curvePen, p1, p2);
                     }
 
                 for (k = 0; k < order; k++)
@@ -367,7 +367,7 @@ namespace WindowsFormsApplication1
                     p1.X = Convert.ToInt32(x_k[k] * this.pGraph.Width / maxT);
                     if (drawZeroLine) p1.Y = (int)this.pGraph.Height / 2 - Convert.ToInt32(Math.Round((double)y_k[k] * scaleY));
                     else p1.Y = (int)this.pGraph.Height - Convert.ToInt32(Math.Round((double)y_k[k] * scaleY));
-                    g.DrawEllipse(p2c, (int)(p1.X - 1), (int)(p1.Y - 1), 2, 2);
+                    g.DrawEllipse(samplePen, (int)(p1.X - 1), (int)(p1.Y - 1), 2, 2);
                 }
             }
         }
