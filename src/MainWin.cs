@@ -304,8 +304,8 @@ namespace WindowsFormsApplication1
             {
                 if (maxY > 0)
                 {
-                    if (maxY > Math.Abs(minY)) scaleY = (double)this.pGraph.Height / maxY / 2.2;
-                    else scaleY = (double)this.pGraph.Height / Math.Abs(minY) / 2.2;
+                    if (maxY > Math.Abs(minY)) scaleY = this.pGraph.Height / maxY / 2.2;
+                    else scaleY = this.pGraph.Height / Math.Abs(minY) / 2.2;
                 }
                 else
                     scaleY = 5;
@@ -313,7 +313,7 @@ namespace WindowsFormsApplication1
             }
             else
             {
-                scaleY = (double)this.pGraph.Height / maxY / 1.1;
+                scaleY = this.pGraph.Height / maxY / 1.1;
                 drawZeroLine = false;
             }
 
@@ -331,9 +331,9 @@ namespace WindowsFormsApplication1
             if (drawZeroLine)
             {
                 p1.X = 0;
-                p1.Y = (int)this.pGraph.Height / 2;
+                p1.Y = this.pGraph.Height / 2;
                 p2.X = this.pGraph.Width;
-                p2.Y = (int)this.pGraph.Height / 2;
+                p2.Y = this.pGraph.Height / 2;
                 g.DrawLine(zeroLinePen, p1, p2);
             }
 
@@ -344,20 +344,20 @@ namespace WindowsFormsApplication1
                 for (k = 0; k < maxPoints - 1; k++)
                     if (xp[k] >= minX && xp[k] <= maxX)
                     {
-                        p1.X = (int)Convert.ToInt32(xp[k] * this.pGraph.Width / maxT);
-                        p2.X = (int)Convert.ToInt32(xp[k + 1] * this.pGraph.Width / maxT);
+                        p1.X = Convert.ToInt32(xp[k] * this.pGraph.Width / maxT);
+                        p2.X = Convert.ToInt32(xp[k + 1] * this.pGraph.Width / maxT);
 
                         if (drawZeroLine)
                         {
                             // Screen y grows downwards, so values are subtracted from the
                             // baseline.
-                            p1.Y = (int)(this.pGraph.Height / 2 - Convert.ToInt32(Math.Round((double)yp[k] * scaleY)));
-                            p2.Y = (int)(this.pGraph.Height / 2 - Convert.ToInt32(Math.Round((double)yp[k + 1] * scaleY)));
+                            p1.Y = this.pGraph.Height / 2 - Convert.ToInt32(Math.Round(yp[k] * scaleY));
+                            p2.Y = this.pGraph.Height / 2 - Convert.ToInt32(Math.Round(yp[k + 1] * scaleY));
                         }
                         else
                         {
-                            p1.Y = (int)(this.pGraph.Height - Convert.ToInt32(Math.Round((double)yp[k] * scaleY)));
-                            p2.Y = (int)(this.pGraph.Height - Convert.ToInt32(Math.Round((double)yp[k + 1] * scaleY)));
+                            p1.Y = this.pGraph.Height - Convert.ToInt32(Math.Round(yp[k] * scaleY));
+                            p2.Y = this.pGraph.Height - Convert.ToInt32(Math.Round(yp[k + 1] * scaleY));
                         }
                         if (p2.X >= p1.X) g.DrawLine(curvePen, p1, p2);
                     }
@@ -365,9 +365,9 @@ namespace WindowsFormsApplication1
                 for (k = 0; k < order; k++)
                 {
                     p1.X = Convert.ToInt32(x_k[k] * this.pGraph.Width / maxT);
-                    if (drawZeroLine) p1.Y = (int)this.pGraph.Height / 2 - Convert.ToInt32(Math.Round((double)y_k[k] * scaleY));
-                    else p1.Y = (int)this.pGraph.Height - Convert.ToInt32(Math.Round((double)y_k[k] * scaleY));
-                    g.DrawEllipse(samplePen, (int)(p1.X - 1), (int)(p1.Y - 1), 2, 2);
+                    if (drawZeroLine) p1.Y = this.pGraph.Height / 2 - Convert.ToInt32(Math.Round(y_k[k] * scaleY));
+                    else p1.Y = this.pGraph.Height - Convert.ToInt32(Math.Round(y_k[k] * scaleY));
+                    g.DrawEllipse(samplePen, p1.X - 1, p1.Y - 1, 2, 2);
                 }
             }
         }
