@@ -374,9 +374,8 @@ namespace WindowsFormsApplication1
 
         private void pGraph_Paint(object sender, PaintEventArgs e)
         {
-            // Index 29 is the last sample while order is 30. Before the first calculation every xp
-            // is 0, below minX, so nothing is drawn.
-            DrawGraph(datapoints, x_k[0], x_k[29], false);
+            // Before the first calculation every xp is 0, below minX, so nothing is drawn.
+            DrawGraph(datapoints, x_k[0], x_k[order - 1], false);
         }
 
         private void btCalc_Click(object sender, EventArgs e)
@@ -393,8 +392,8 @@ namespace WindowsFormsApplication1
             }
             gauss.SolveGivens();
             gauss.Solve();
-            Interpolate(datapoints, x_k[29]);
-            DrawGraph(datapoints, x_k[0], x_k[29], true);
+            Interpolate(datapoints, x_k[order - 1]);
+            DrawGraph(datapoints, x_k[0], x_k[order - 1], true);
 
             timer.Stop();
             this.tbTime.Text = timer.ElapsedMilliseconds.ToString() + " ms";
